@@ -4,7 +4,8 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Collections;
 using System.Diagnostics;
-using DSideBar;
+using DesktopSidebar;
+using AlarmPanel;
 
 namespace AlarmPanel {
     /// <summary>
