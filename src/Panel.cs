@@ -1840,10 +1840,12 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
     t = pc.NextValue();
     ts = TimeSpan.FromSeconds(t);
     output = ts.ToString();
-    // TimeSpan.ToString gives "d.hh:mm:ss.fffffff". Cutting at the last '.' drops the fraction,
-    // e.g. "1.02:03:04.5000000" becomes "1.02:03:04".
+    // TimeSpan.ToString gives "d.hh:mm:ss", with ".fffffff" only when there is a fraction of a
+    // second. A '.' after the last ':' starts that fraction, so "1.02:03:04.5000000" becomes
+    // "1.02:03:04" and "1.02:03:04" stays as it is.
     pos = output.LastIndexOf('.');
-    output = output.Substring(0, pos);
+    if(pos > output.LastIndexOf(':'))
+     output = output.Substring(0, pos);
 
     return output;
   }
