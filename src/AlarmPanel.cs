@@ -1295,6 +1295,7 @@ public class cController {
             // m_Timer_Tick.
             num1 = mciSendString(str1,null,0,0);
             if (num1 != 0) {
+                builder1 = new System.Text.StringBuilder(0xff);
                 mciGetErrorString(num1,builder1,builder1.Capacity);
                 text1 = builder1.ToString();
             }

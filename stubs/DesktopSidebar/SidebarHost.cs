@@ -163,8 +163,11 @@ namespace DesktopSidebar
                     return;
                 Control source = (Control)sender;
                 ContextMenu menu = BuildContextMenu(PanelControl().PointToClient(source.PointToScreen(e.Location)));
-                if (menu != null)
-                    menu.Show(source, e.Location);
+                if (menu == null)
+                    return;
+                // Details that the hover opened while the menu was up are closed with it.
+                menu.Collapse += delegate { DetailsWindow.CloseAll(); };
+                menu.Show(source, e.Location);
             };
         }
 

@@ -185,7 +185,7 @@ namespace AlarmPanel.Tests
                 h.AddTimer("Tea", 1, false, Path.Combine(h.Dir, "gone.mp3"));
                 h.Expect(Harness.Ok);
                 Assert.True(Harness.PumpUntil(() => h.Messages.Count > 0, 4000));
-                Assert.Contains("The specified file cannot be found.", h.Messages[0]);
+                Assert.Contains("The specified file cannot be found. Check the path and file name.", h.Messages[0]);
                 h.Panel.OnClick(h.List, h.Row(0), false);
                 h.AddTimer("Egg", 30);
                 Assert.Equal(new[] { "Tea\nOFF 00:00:01 Timer", "Egg\nON 00:00:30 Timer" }, h.Rows);
