@@ -572,10 +572,6 @@ namespace AlarmPanel
 				// and the later checks in this chain are not reached.
 				if (DateTime.Now.Month <= 2)
 				{
-				if (DateTime.Now.Month == 2)
-					{
-					if (DateTime.Now.Day <= DateTime.DaysInMonth (DateTime.Now.Year,2))
-						{
 						if (System.Convert.ToInt32 (textDay.Text) < 0 || System.Convert.ToInt32 (textDay.Text) > DateTime.DaysInMonth (DateTime.Now.Year,2))
 							{
 							MessageBox.Show("Day field must be between 1 and 29 in February of this year.");	
@@ -584,8 +580,6 @@ namespace AlarmPanel
 							{
 							DialogResult = DialogResult.OK;	
 							}
-						}
-					}
 				}
 				else if (DateTime.Now.Month > 2)
 					{

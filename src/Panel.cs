@@ -104,6 +104,8 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
   // Settings are loaded before InitializeComponent attaches Resize and Paint, so adding the saved
   // rows does not set off a layout pass.
   InitializeSettings(panelSettings);
+  m_counter.SetRightToLeft(rtlEnabled);
+  m_alarmoutput.SetRightToLeft(rtlEnabled);
   InitializeComponent();
  }
 

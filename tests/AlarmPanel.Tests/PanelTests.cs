@@ -35,9 +35,11 @@ namespace AlarmPanel.Tests
                 h.AddTimer("Tea", 30);
                 h.AddTimer("Egg", 40);
                 h.Panel.OnClick(h.List, h.Row(1), false);
-                h.SetProperties(d => { d.textMax.Text = "7"; d.checkLoop.Checked = true; });
+                h.SetProperties(d => { d.textMax.Text = "7"; d.checkLoop.Checked = true; d.checkRTL.Checked = true; });
 
                 h.Restart();
+                Assert.Equal(RightToLeft.Yes, h.Counter.RightToLeft);
+                Assert.Equal(RightToLeft.Yes, h.List.RightToLeft);
                 Assert.Equal(new[] { "Tea\nON 00:00:30 Timer", "Egg\nOFF 00:00:40 Timer" }, h.Rows);
                 Assert.Equal("Alarms: 2", h.Counter.Text);
                 Assert.True(h.Live(0).isEnabled() && h.Live(0).timerExists());
