@@ -656,6 +656,12 @@ namespace AlarmPanel {
                         this.destroyTimer();
                         this.setTimer();
                         this.startTimer();
+                    } else if (this.m_type == 3 && this.m_timer.Interval == int.MaxValue) {
+                        // Part of a wait longer than a timer holds: arm again for the uptime left.
+                        this.stopTimer();
+                        this.destroyTimer();
+                        this.setTimer();
+                        this.startTimer();
                     } else if (this.m_type == 2 || this.m_type == 3) {
                         this.m_thePanel.activate(); // panel will deactivate alarms in other desktops, if only to show 'this' alert
                         if (this.m_showalert) {
@@ -813,14 +819,17 @@ namespace AlarmPanel {
                     System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter("System", "System Up Time");
                     pc.NextValue();
                     System.TimeSpan ts = System.TimeSpan.FromSeconds(pc.NextValue());
+                    pc.Dispose();
                     // Example: 1 day, 2 hours, 30 minutes gives 60*(60*(24+2)+30) = 95400 seconds
                     // of uptime.
                     double configInSecs = 60 * ((60 * (24 * this.m_days + this.m_hour)) + this.m_min);
                     double leftInSecs = configInSecs - ts.TotalSeconds;
                     // When the configured uptime has already passed, -1 makes setTimer drop the
-                    // timer, so this alarm never fires.
+                    // timer, so this alarm never fires. A timer holds at most int.MaxValue ms
+                    // (about 24.8 days); a longer wait is armed for that much, and TimerEvent
+                    // arms it again for the rest.
                     if (leftInSecs > 0)
-                        interval = System.Convert.ToInt32(leftInSecs)*1000;
+                        interval = (int)System.Math.Min(System.Convert.ToInt64(leftInSecs)*1000, int.MaxValue);
                     else
                         interval = -1;
                 } else if (this.m_type  == 4 || this.m_type == 5) {  // 4&5
@@ -840,19 +849,18 @@ namespace AlarmPanel {
                     interval = (interval * 60) + (60 - current_time.Second);
                     interval *= 1000;
                     // The year moves to next year when the configured date and time are not later
-                    // than now. This chain compares fields one by one and does not fully order the
-                    // date, so only the cases written here advance the year.
+                    // than now. Each later field is compared only when all earlier ones are equal.
                     if (this.m_type == 5) {
                         System.DateTime cur_time = System.DateTime.Now;
                         if (this.m_month < cur_time.Month)
                             this.m_year = cur_time.Year + 1;
                         else if (this.m_month == cur_time.Month && this.m_dayofmonth < cur_time.Day)
                             this.m_year = cur_time.Year + 1;
-                        else if (this.m_dayofmonth == cur_time.Day && this.m_hour < cur_time.Hour)
+                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour < cur_time.Hour)
                             this.m_year = cur_time.Year + 1;
-                        else if (this.m_hour == cur_time.Hour && this.m_min < cur_time.Minute)
+                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour == cur_time.Hour && this.m_min < cur_time.Minute)
                             this.m_year = cur_time.Year + 1;
-                        else if (this.m_min == cur_time.Minute)
+                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour == cur_time.Hour && this.m_min == cur_time.Minute)
                             this.m_year = cur_time.Year + 1;
                     }
                 }

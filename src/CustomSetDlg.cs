@@ -490,10 +490,9 @@ namespace AlarmPanel
 		}
 		/// <summary>
 		/// Checks fields in a fixed order and shows only the first failure; the dialog closes only
-		/// when DialogResult is set to OK. Among the actions, only the first checked one (alert,
-		/// then sound, then task) has its field checked, so a checked alert with text accepts the
-		/// alarm whatever the sound or task paths hold. A non-numeric hour or minute ends up in the
-		/// FormatException handler.
+		/// when DialogResult is set to OK. Each checked action (alert, then sound, then task) must
+		/// have its field filled. A non-numeric hour or minute ends up in the FormatException
+		/// handler.
 		/// </summary>
 		private void check_values(object sender,EventArgs e) {
 			try {
@@ -507,23 +506,11 @@ namespace AlarmPanel
 				else if(!checkAlert.Checked && !checkSound.Checked && !checkTask.Checked) {
 					MessageBox.Show("You must select an action for this alarm.");
 				}
-				else if(checkAlert.Checked) {
-					if(textText.Text == "") { MessageBox.Show("You must enter a text for the alert window."); }
-					else {
-						this.DialogResult = DialogResult.OK;
-					}
-				}
-				else if(checkSound.Checked) {
-					if(textSound.Text == "") { MessageBox.Show("You must enter a path to a valid sound file."); }
-					else {
-						this.DialogResult = DialogResult.OK;
-					}
-				}
-				else if(checkTask.Checked) {
-					if(textTask.Text == "") { MessageBox.Show("You must enter a path to a valid task file."); }
-					else {
-						this.DialogResult = DialogResult.OK;
-					}
+				else if(checkAlert.Checked && textText.Text == "") { MessageBox.Show("You must enter a text for the alert window."); }
+				else if(checkSound.Checked && textSound.Text == "") { MessageBox.Show("You must enter a path to a valid sound file."); }
+				else if(checkTask.Checked && textTask.Text == "") { MessageBox.Show("You must enter a path to a valid task file."); }
+				else {
+					this.DialogResult = DialogResult.OK;
 				}
 			}
 			catch(FormatException) { MessageBox.Show("You must use numbers for all time related fields."); }

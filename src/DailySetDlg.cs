@@ -493,21 +493,14 @@ namespace AlarmPanel
 					MessageBox.Show("Min field must be between 0 and 59.");
 				else if (! checkAlert.Checked && ! checkSound.Checked && ! checkTask.Checked )
 					MessageBox.Show("You must select an action for this alarm.");
-				else if (checkAlert.Checked)
-					if (textText.Text == "")
-						MessageBox.Show("You must enter a text for the alert window.");
-					else
-						DialogResult = DialogResult.OK;
-			    else if (checkSound.Checked)
-					if (textSound.Text == "")
-						MessageBox.Show("You must enter a path to a valid sound file.");
-					else
-						DialogResult = DialogResult.OK;
-				else if (checkTask.Checked)
-					if (textTask.Text == "")
-						MessageBox.Show("You must enter a path to a valid task file.");
-					else
-						DialogResult = DialogResult.OK;
+				else if (checkAlert.Checked && textText.Text == "")
+					MessageBox.Show("You must enter a text for the alert window.");
+			    else if (checkSound.Checked && textSound.Text == "")
+					MessageBox.Show("You must enter a path to a valid sound file.");
+				else if (checkTask.Checked && textTask.Text == "")
+					MessageBox.Show("You must enter a path to a valid task file.");
+				else
+					DialogResult = DialogResult.OK;
 
 			}
 			catch(System.FormatException)

@@ -568,17 +568,14 @@ namespace AlarmPanel
 			{
 					
 				
-				// From this point the February branch either shows a message or sets OK itself,
-				// and the later checks in this chain are not reached.
+				// A February day that does not fit shows a message and returns. A day that fits
+				// goes on to the hour, minute and action checks below, as other months do.
 				if (DateTime.Now.Month <= 2)
 				{
 						if (System.Convert.ToInt32 (textDay.Text) < 0 || System.Convert.ToInt32 (textDay.Text) > DateTime.DaysInMonth (DateTime.Now.Year,2))
 							{
 							MessageBox.Show("Day field must be between 1 and 29 in February of this year.");	
-							}
-						else
-							{
-							DialogResult = DialogResult.OK;	
+							return;
 							}
 				}
 				else if (DateTime.Now.Month > 2)
@@ -589,10 +586,7 @@ namespace AlarmPanel
 						if (System.Convert.ToInt32 (textDay.Text) < 0 || System.Convert.ToInt32 (textDay.Text) > 29)
 							{
 							MessageBox.Show("Day field must be between 1 and 29 in February of next year.");	
-							}
-						else
-							{
-							DialogResult = DialogResult.OK;	
+							return;
 							}
 						}
 					else
@@ -600,19 +594,12 @@ namespace AlarmPanel
 						if (System.Convert.ToInt32 (textDay.Text) < 0 || System.Convert.ToInt32 (textDay.Text) > 28)
 							{
 							MessageBox.Show("Day field must be between 1 and 28 in February of next year.");	
+							return;
 							}
-						else
-							{
-							DialogResult = DialogResult.OK;	
-							}	
 						}
 					}
-				else
-					{
-					DialogResult = DialogResult.OK;	
-					}
 				}
-			else if (System.Convert.ToInt32 (textHour.Text) < 0 || System.Convert.ToInt32 (textHour.Text) > 23 )
+			if (System.Convert.ToInt32 (textHour.Text) < 0 || System.Convert.ToInt32 (textHour.Text) > 23 )
 				{
 				MessageBox.Show("Hour field must be between 0 and 23.");	
 				}
@@ -624,36 +611,18 @@ namespace AlarmPanel
 				{
 				MessageBox.Show("You must select an action for this alarm.");
 				}
-			else if (checkAlert.Checked == true )
+			else if (checkAlert.Checked == true && textText.Text == "")
 				{
-				if (textText.Text == "")
-					{
 				MessageBox.Show("You must enter a text for the alert window.");
-						}
-				else
-					{
-					DialogResult = DialogResult.OK;
-					}
 				}
-			else if (checkSound.Checked == true)
+			else if (checkSound.Checked == true && textSound.Text == "")
 				{
-				if (textSound.Text == "")
-					{
-					MessageBox.Show("You must enter a path to a valid sound file.");
-					}
-				else
-					{
-					
-					DialogResult = DialogResult.OK;
-					}
+				MessageBox.Show("You must enter a path to a valid sound file.");
 				}
-			else if (checkTask.Checked == true)
-				{
-				if (textTask.Text == "")
-					MessageBox.Show("You must enter a path to a valid task file.");
-				else
-					DialogResult = DialogResult.OK;	
-				}
+			else if (checkTask.Checked == true && textTask.Text == "")
+				MessageBox.Show("You must enter a path to a valid task file.");
+			else
+				DialogResult = DialogResult.OK;	
 			}
 				}
 		catch (System.FormatException)

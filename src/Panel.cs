@@ -122,12 +122,12 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
  }
 
  /// <summary>
- /// The total is the counter's fit height plus the list's fit height at the current width.
+ /// The total is the counter's fit height plus the list's fit height at the given width.
  /// </summary>
  public int GetFitHeight(int width) {
   int height = 0;
   height += m_counter.GetFitHeight();
-  height += m_alarmoutput.GetFitHeight(this.Width);
+  height += m_alarmoutput.GetFitHeight(width);
   return height;
  }
 
@@ -978,7 +978,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
      AddSavedAlarm(a);
     }
    }
-  } catch { panelid = 0; }
+  } catch { } // alarms read before a bad entry keep their ids, so panelid stays past them
  }
 
  public void ShowDailySetDlg() {
@@ -1765,9 +1765,10 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
      }
 
      a.setTimer();
-     // If the timer fails to start here, the alarm is not added back to the array.
+     // If the timer fails to start here, the alarm is added back turned off, as its row stays.
      if(!a.startTimer()) {
       MessageBox.Show("Could not start timer.");
+      alarms.AddAlarm(a);
      } else {
       activecount++;
       alarms.AddAlarm(a);
@@ -1840,6 +1841,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
     // second call gives the real uptime in seconds.
     pc.NextValue();
     t = pc.NextValue();
+    pc.Dispose();
     ts = TimeSpan.FromSeconds(t);
     output = ts.ToString();
     // TimeSpan.ToString gives "d.hh:mm:ss", with ".fffffff" only when there is a fraction of a

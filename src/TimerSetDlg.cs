@@ -439,8 +439,8 @@ namespace AlarmPanel
 		/// <summary>
 		/// Runs on Set. btnOK has no DialogResult of its own, so the dialog stays open until a
 		/// check passes and DialogResult is set to OK. Checks run top to bottom and the first
-		/// failure shows its message. Among the actions, only the first checked one (alert, then
-		/// sound, then task) has its field checked.
+		/// failure shows its message. Each checked action (alert, then sound, then task) must have
+		/// its field filled.
 		/// </summary>
 		private void check_values(object sender, System.EventArgs e)
 		{
@@ -460,21 +460,14 @@ namespace AlarmPanel
 					MessageBox.Show("Second field must be between 0 and 59.");
 				else if(!checkAlert.Checked && !checkSound.Checked && !checkTask.Checked)
 					MessageBox.Show("You must select an action for this alarm.");
-				else if(checkAlert.Checked)
-					if(textText.Text == "")
-						MessageBox.Show("You must enter a text for the alert window.");
-					else
-						DialogResult = System.Windows.Forms.DialogResult.OK;
-				else if(checkSound.Checked)
-					if(textSound.Text == "")
-						MessageBox.Show("You must enter a path to a valid sound file.");
-					else
-						DialogResult = System.Windows.Forms.DialogResult.OK;
-				else if(checkTask.Checked)
-					if(textTask.Text == "")
-						MessageBox.Show("You must enter a path to a valid task file.");
-					else
-						DialogResult = System.Windows.Forms.DialogResult.OK;
+				else if(checkAlert.Checked && textText.Text == "")
+					MessageBox.Show("You must enter a text for the alert window.");
+				else if(checkSound.Checked && textSound.Text == "")
+					MessageBox.Show("You must enter a path to a valid sound file.");
+				else if(checkTask.Checked && textTask.Text == "")
+					MessageBox.Show("You must enter a path to a valid task file.");
+				else
+					DialogResult = System.Windows.Forms.DialogResult.OK;
 			}
 			catch(FormatException)
 			{

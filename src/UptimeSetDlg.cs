@@ -475,20 +475,13 @@ namespace AlarmPanel
 									        	if((this.checkAlert.Checked==false)&&(this.checkSound.Checked==false)&&(this.checkTask.Checked==false))
 									        		MessageBox.Show("You must select an action for this alarm.");
 									    		else
-												 	if (this.checkAlert.Checked == true)
-												 		if (this.textText.Text == "")
+												 	if ((this.checkAlert.Checked == true)&&(this.textText.Text == ""))
 												 			MessageBox.Show("You must enter a text for the alert window.");
-												 		else
-												 		 	this.DialogResult = DialogResult.OK;
 								        else
-											 	  		if (this.checkSound.Checked == true)
-										         	if (this.textSound.Text == "")
+											 	  		if ((this.checkSound.Checked == true)&&(this.textSound.Text == ""))
 											         	MessageBox.Show("You must enter a path to a valid sound file.");
-											     	else
-											         	this.DialogResult = DialogResult.OK;
 											    else
-											        if (this.checkTask.Checked == true)
-											        	if (this.textTask.Text == "")
+											        if ((this.checkTask.Checked == true)&&(this.textTask.Text == ""))
 												     			MessageBox.Show("You must enter a path to a valid task file.");
 												  		else
 												          this.DialogResult = DialogResult.OK;

@@ -293,7 +293,7 @@ namespace AlarmPanel
 				else
 					this.DialogResult = DialogResult.OK;
 			}
-			catch (FormatException)
+			catch (Exception ex) when (ex is FormatException || ex is OverflowException)
 			{
 				MessageBox.Show("You must use numbers for all fields.");
 			}

@@ -111,16 +111,30 @@ namespace AlarmPanel.Tests
                 Assert.InRange(seconds, MachineUptime() - 3, MachineUptime() + 1);
                 h.Open<DetailsWindow>().Close();
 
-                h.Expect(Harness.Ok);
+                // Longer than a timer holds: armed for the most it holds, and armed again when that runs out.
+                h.Choose("Uptime Alarm", 2, f =>
+                {
+                    UptimeSetDlg d = (UptimeSetDlg)f;
+                    d.textTitle.Text = "Far"; d.textDays.Text = (days + 30).ToString();
+                    d.checkAlert.Checked = true; d.textText.Text = "Far up";
+                    Harness.Click(d, "Set");
+                });
+                Alarm far = h.Live(1);
+                Assert.Equal(int.MaxValue, far.getInterval());
+                Harness.Fire(far);
+                Assert.True(far.isEnabled());
+                Assert.Equal(int.MaxValue, far.getInterval());
+                Assert.Null(h.Open<AlertWindow>());
+
                 h.Choose("Uptime Alarm", 2, f =>
                 {
                     UptimeSetDlg d = (UptimeSetDlg)f;
                     d.textTitle.Text = "Early"; d.textMin.Text = "1";
                     d.checkAlert.Checked = true; d.textText.Text = "Boot";
                     Harness.Click(d, "Set");
-                });
+                }, Harness.Ok);
                 Assert.Equal(new[] { "Trigger time has already passed. Alarm is being deleted." }, h.Messages);
-                Assert.Single(h.Rows);
+                Assert.Equal(2, h.Rows.Length);
             }
         }
 

@@ -117,12 +117,14 @@ namespace AlarmPanel.Tests
             return Host.BuildContextMenu(new Point(10, y)).MenuItems.Cast<MenuItem>().Select(i => i.Text).Where(t => t != "-").ToArray();
         }
 
-        /// <summary>Chooses a menu item at a point in panel coordinates, answering what it opens with the steps.</summary>
+        /// <summary>Chooses a menu item at a point in panel coordinates, answering what it opens with the steps.
+        /// Steps left when it returns (a dialog that closed too early) are dropped.</summary>
         public void Choose(string item, int y, params Action<Form>[] answers)
         {
             Expect(answers);
             Host.BuildContextMenu(new Point(10, y)).MenuItems.Cast<MenuItem>().Single(i => i.Text == item).PerformClick();
             Pump(50);
+            steps.Clear();
         }
 
         /// <summary>A point inside row i, in panel coordinates.</summary>

@@ -118,13 +118,21 @@ namespace AlarmPanel.Tests
                     f => { DailySetDlg d = (DailySetDlg)f; d.textTitle.Text = "Wake"; d.textHour.Text = "24"; },
                     f => ((DailySetDlg)f).textHour.Text = "x",
                     f => ((DailySetDlg)f).textHour.Text = "7",
-                    f => ((DailySetDlg)f).checkSound.Checked = true));
-                h.Choose("Timer Alarm", 2, Refusals(f => ((TimerSetDlg)f).textTitle.Text = "Tea"));
-                h.Choose("Uptime Alarm", 2, Refusals(f => { UptimeSetDlg d = (UptimeSetDlg)f; d.textTitle.Text = "Up"; d.textDays.Text = "-1"; }));
-                h.Choose("Custom Daily Alarm", 2, Refusals(f => ((CustomSetDlg)f).textTitle.Text = "Gym"));
+                    f => { DailySetDlg d = (DailySetDlg)f; d.checkAlert.Checked = true; d.textText.Text = "Up"; d.checkSound.Checked = true; }));
+                h.Choose("Timer Alarm", 2, Refusals(
+                    f => ((TimerSetDlg)f).textTitle.Text = "Tea",
+                    f => { TimerSetDlg d = (TimerSetDlg)f; d.textSec.Text = "5"; d.checkAlert.Checked = true; d.textText.Text = "Tea"; d.checkTask.Checked = true; }));
+                h.Choose("Uptime Alarm", 2, Refusals(
+                    f => { UptimeSetDlg d = (UptimeSetDlg)f; d.textTitle.Text = "Up"; d.textDays.Text = "-1"; },
+                    f => { UptimeSetDlg d = (UptimeSetDlg)f; d.textDays.Text = "1"; d.checkAlert.Checked = true; d.textText.Text = "Up"; d.checkSound.Checked = true; }));
+                h.Choose("Custom Daily Alarm", 2, Refusals(
+                    f => ((CustomSetDlg)f).textTitle.Text = "Gym",
+                    f => { CustomSetDlg d = (CustomSetDlg)f; d.checkMon.Checked = true; d.checkAlert.Checked = true; d.textText.Text = "Gym"; d.checkTask.Checked = true; }));
                 h.Choose("One Time Only Alarm", 2, Refusals(
                     f => { OneTimeSetDlg d = (OneTimeSetDlg)f; d.textTitle.Text = "Trip"; d.textMonth.Text = "13"; },
-                    f => { OneTimeSetDlg d = (OneTimeSetDlg)f; d.textMonth.Text = "4"; d.textDay.Text = "31"; }));
+                    f => { OneTimeSetDlg d = (OneTimeSetDlg)f; d.textMonth.Text = "4"; d.textDay.Text = "31"; },
+                    f => { OneTimeSetDlg d = (OneTimeSetDlg)f; d.textMonth.Text = "2"; d.textDay.Text = "14"; d.textHour.Text = "30"; },
+                    f => { OneTimeSetDlg d = (OneTimeSetDlg)f; d.textHour.Text = "9"; d.checkAlert.Checked = true; d.textText.Text = "Go"; d.checkSound.Checked = true; }));
 
                 Assert.Equal(new[] {
                     "Please provide a title for this alarm.",
@@ -133,10 +141,15 @@ namespace AlarmPanel.Tests
                     "You must select an action for this alarm.",
                     "You must enter a path to a valid sound file.",
                     "The Hour, Min, and Sec fields can not all be 0.",
+                    "You must enter a path to a valid task file.",
                     "Days field must be positive.",
+                    "You must enter a path to a valid sound file.",
                     "You must select at least one weekday.",
+                    "You must enter a path to a valid task file.",
                     "Month field must be between 1 and 12.",
-                    "Day is invalid for the specified month." }, h.Messages);
+                    "Day is invalid for the specified month.",
+                    "Hour field must be between 0 and 23.",
+                    "You must enter a path to a valid sound file." }, h.Messages);
                 Assert.Empty(h.Rows);
             }
         }
