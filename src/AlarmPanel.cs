@@ -1285,179 +1285,179 @@ public class cController {
         }
     }
     public string OpenMultimedia(int hWnd,string alias,string filename,string typeDevice) {
-        string str1;
-        int num1;
-        string text1 = "Success";
+        string command;
+        int error;
+        string result = "Success";
         this.m_strAlias = alias;
-        string text2;
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(filename.Length + 1);
+        string shortPath;
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(filename.Length + 1);
         // MCI command strings break on spaces and some characters, so the 8.3 short path is used
         // inside the quoted name. The buffer is sized to the long path, which any short form fits.
-        int num2 = GetShortPathName(filename,builder1,builder1.Capacity);
+        int length = GetShortPathName(filename,buffer,buffer.Capacity);
         // The return value is the number of characters written. On failure it is 0, which leaves
         // an empty file name.
-        text2 = builder1.ToString().Substring(0,num2);
-        str1 = "OPEN \"" + text2 + "\" TYPE MPEGVideo ALIAS " + alias;
+        shortPath = buffer.ToString().Substring(0,length);
+        command = "OPEN \"" + shortPath + "\" TYPE MPEGVideo ALIAS " + alias;
         try {
             // The call is synchronous with no notify window. Completion is detected by polling in
             // m_Timer_Tick.
-            num1 = mciSendString(str1,null,0,0);
-            if (num1 != 0) {
-                builder1 = new System.Text.StringBuilder(0xff);
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text1 = builder1.ToString();
+            error = mciSendString(command,null,0,0);
+            if (error != 0) {
+                buffer = new System.Text.StringBuilder(0xff);
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text1;
+        return result;
     }
     public string PlayMultimedia(string alias) {
-        string text1;
-        int num1;
-        string text2 = "Success";
+        string command;
+        int error;
+        string result = "Success";
         // 0xff is the buffer size passed to mciGetErrorString for error text.
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
-        text1 = "play " + alias;
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
+        command = "play " + alias;
         try {
-            num1 = mciSendString(text1,null,0,0);
-            if (num1 != 0) {
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text2 = builder1.ToString();
+            error = mciSendString(command,null,0,0);
+            if (error != 0) {
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             } else {
                 // Polling for the end of playback starts only once play succeeds. Every close or
                 // stop turns it off.
                 this.m_Timer.Enabled = true;
                 this.m_Timer.Start();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text2;
+        return result;
     }
     public string CloseMultimedia(string alias) {
-        int num1;
-        string text1 = "Success";
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
+        int error;
+        string result = "Success";
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
         try {
             this.m_Timer.Stop();
             this.m_Timer.Enabled = false;
-            num1 = mciSendString("Close " + alias,null,0,0);
-            if (num1 != 0) {
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text1 = builder1.ToString();
+            error = mciSendString("Close " + alias,null,0,0);
+            if (error != 0) {
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text1;
+        return result;
     }
     public string StopMultimedia(string alias) {
-        int num1;
-        string text1 = "Success";
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
+        int error;
+        string result = "Success";
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
         try {
             this.m_Timer.Stop();
             this.m_Timer.Enabled = false;
-            num1 = mciSendString("Stop " + alias,null,0,0);
-            if (num1 != 0) {
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text1 = builder1.ToString();
+            error = mciSendString("Stop " + alias,null,0,0);
+            if (error != 0) {
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text1;
+        return result;
     }
     public bool IsPlaying(string alias) {
-        int num1;
-        bool flag1 = false;
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(30);
+        int error;
+        bool playing = false;
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(30);
         try {
-            string text1 = "status " + alias + " mode";
+            string command = "status " + alias + " mode";
             // The mode is read into a 30-character buffer. An error leaves it empty, so an alias
             // that is not open counts as not playing.
-            num1 = mciSendString(text1,builder1,builder1.Capacity,0);
-            string text2 = "Success";
-            if (num1 != 0) {
-                System.Text.StringBuilder builder2 = new System.Text.StringBuilder(0xff);
-                mciGetErrorString(num1,builder2,builder2.Capacity);
-                text2 = builder2.ToString();
+            error = mciSendString(command,buffer,buffer.Capacity,0);
+            string result = "Success";
+            if (error != 0) {
+                System.Text.StringBuilder errorBuffer = new System.Text.StringBuilder(0xff);
+                mciGetErrorString(error,errorBuffer,errorBuffer.Capacity);
+                result = errorBuffer.ToString();
             }
-            string text3 = builder1.ToString();
-            if (text3.IndexOf("playing",0) >= 0) {
-                flag1 = true;
+            string mode = buffer.ToString();
+            if (mode.IndexOf("playing",0) >= 0) {
+                playing = true;
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return flag1;
+        return playing;
     }
     public string ChannelsControl(string AliasName,string Channel,string OnOrOFF) {
-        string text1;
-        int num1;
-        string text2 = "Success";
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
+        string command;
+        int error;
+        string result = "Success";
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
         try {
-            text1 = "set " + AliasName + " audio " + Channel + " " + OnOrOFF;
-            num1 = mciSendString(text1,null,0,0);
-            if (num1 != 0) {
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text2 = builder1.ToString();
+            command = "set " + AliasName + " audio " + Channel + " " + OnOrOFF;
+            error = mciSendString(command,null,0,0);
+            if (error != 0) {
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text2;
+        return result;
     }
     public string SetVolume(string AliasName,string Channel,int VolumeValue) {
-        string text1;
-        int num1;
-        int num2;
-        string text2 = "Success";
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
-        num2 = VolumeValue;
+        string command;
+        int error;
+        int volume;
+        string result = "Success";
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
+        volume = VolumeValue;
         // Volume must be 0 to 100. Out-of-range values are reported and not sent.
-        if ((num2 < 0) | (num2 > 100)) {
-            text2 = "out of volume";
+        if ((volume < 0) || (volume > 100)) {
+            result = "out of volume";
         } else {
             // MCI setaudio volume runs 0 to 1000, so the percent is scaled by 10.
-            num2 = num2 * 10;
-            if ((Channel.ToLower() == "left") | (Channel.ToLower() == "right")) {
-                text1 = "setaudio " + AliasName + " " + Channel + " Volume to " + num2;
+            volume = volume * 10;
+            if ((Channel.ToLower() == "left") || (Channel.ToLower() == "right")) {
+                command = "setaudio " + AliasName + " " + Channel + " Volume to " + volume;
             } else {
-                text1 = "setaudio " + AliasName + " Volume to " + num2;
+                command = "setaudio " + AliasName + " Volume to " + volume;
             }
             try {
-                num1 = mciSendString(text1,null,0,0);
-                if (num1 != 0) {
-                    mciGetErrorString(num1,builder1,builder1.Capacity);
-                    text2 = builder1.ToString();
+                error = mciSendString(command,null,0,0);
+                if (error != 0) {
+                    mciGetErrorString(error,buffer,buffer.Capacity);
+                    result = buffer.ToString();
                 }
-            } catch (System.Exception exception1) {
-                throw exception1;
+            } catch (System.Exception ex) {
+                throw ex;
             }
         }
-        return text2;
+        return result;
     }
     public string CloseAll() {
-        int num1;
-        string text1 = "Success";
-        System.Text.StringBuilder builder1 = new System.Text.StringBuilder(0xff);
+        int error;
+        string result = "Success";
+        System.Text.StringBuilder buffer = new System.Text.StringBuilder(0xff);
         try {
             this.m_Timer.Stop();
             this.m_Timer.Enabled = false;
             // This closes every MCI device opened by the process, not only this controller's
             // alias.
-            num1 = mciSendString("Close All",null,0,0);
-            if (num1 != 0) {
-                mciGetErrorString(num1,builder1,builder1.Capacity);
-                text1 = builder1.ToString();
+            error = mciSendString("Close All",null,0,0);
+            if (error != 0) {
+                mciGetErrorString(error,buffer,buffer.Capacity);
+                result = buffer.ToString();
             }
-        } catch (System.Exception exception1) {
-            throw exception1;
+        } catch (System.Exception ex) {
+            throw ex;
         }
-        return text1;
+        return result;
     }
     private void m_Timer_Tick(object sender,System.EventArgs e) {
         // This polls once a second. The finished event fires once, then polling stops until the
