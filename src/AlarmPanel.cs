@@ -217,7 +217,7 @@ namespace AlarmPanel {
         public int getInterval() {
             // Interval is in milliseconds despite the summary. This throws if the timer is null,
             // so check timerExists first.
-            return System.Convert.ToInt32(this.m_timer.Interval);
+            return this.m_timer.Interval;
         }
         
         /// <summary>
@@ -808,10 +808,10 @@ namespace AlarmPanel {
                     // counters are seeded from the same total as 1, 2, 5.
                     interval = ((hours * 60 + minutes) * 60 + seconds)*1000;
                     int left = interval/1000;
-                    this.m_countsecs = (int)(left%60);
-                    left = (int)(left/60);
-                    this.m_countmins = (int)(left%60);
-                    left = (int)(left/60);
+                    this.m_countsecs = left%60;
+                    left = left/60;
+                    this.m_countmins = left%60;
+                    left = left/60;
                     this.m_counthrs = left;
                 } else if (this.m_type == 3) {
                     // The first NextValue call on this counter returns 0, so only the second call
@@ -851,17 +851,16 @@ namespace AlarmPanel {
                     // The year moves to next year when the configured date and time are not later
                     // than now. Each later field is compared only when all earlier ones are equal.
                     if (this.m_type == 5) {
-                        System.DateTime cur_time = System.DateTime.Now;
-                        if (this.m_month < cur_time.Month)
-                            this.m_year = cur_time.Year + 1;
-                        else if (this.m_month == cur_time.Month && this.m_dayofmonth < cur_time.Day)
-                            this.m_year = cur_time.Year + 1;
-                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour < cur_time.Hour)
-                            this.m_year = cur_time.Year + 1;
-                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour == cur_time.Hour && this.m_min < cur_time.Minute)
-                            this.m_year = cur_time.Year + 1;
-                        else if (this.m_month == cur_time.Month && this.m_dayofmonth == cur_time.Day && this.m_hour == cur_time.Hour && this.m_min == cur_time.Minute)
-                            this.m_year = cur_time.Year + 1;
+                        if (this.m_month < current_time.Month)
+                            this.m_year = current_time.Year + 1;
+                        else if (this.m_month == current_time.Month && this.m_dayofmonth < current_time.Day)
+                            this.m_year = current_time.Year + 1;
+                        else if (this.m_month == current_time.Month && this.m_dayofmonth == current_time.Day && this.m_hour < current_time.Hour)
+                            this.m_year = current_time.Year + 1;
+                        else if (this.m_month == current_time.Month && this.m_dayofmonth == current_time.Day && this.m_hour == current_time.Hour && this.m_min < current_time.Minute)
+                            this.m_year = current_time.Year + 1;
+                        else if (this.m_month == current_time.Month && this.m_dayofmonth == current_time.Day && this.m_hour == current_time.Hour && this.m_min == current_time.Minute)
+                            this.m_year = current_time.Year + 1;
                     }
                 }
                 // The result is in milliseconds, not seconds. On any exception it returns -1,

@@ -115,9 +115,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
   }
   catch(Exception ex) {
    MessageBox.Show("GetHwnd function\n" + ex);
-   System.IntPtr ret;
-   ret = new System.IntPtr();
-   return ret;
+   return System.IntPtr.Zero;
   }
  }
 
@@ -215,8 +213,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
     } else if(curr.getType()==4) {
      alarmones.AddAttribute("hour", curr.getHour().ToString());
      alarmones.AddAttribute("min", curr.getMin().ToString());
-     int[] weekdays = new int[7];
-     weekdays = curr.getWeekdays();
+     int[] weekdays = curr.getWeekdays();
      for(int x=0;x<7;x++)
       alarmones.AddAttribute("weekdays" + x, weekdays[x].ToString());
     } else if(curr.getType()==5) {
@@ -1324,8 +1321,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
      r.SetText(a.getTitle() + "\nOFF " + a.getDays() + "." + hour + ":" + min + " Uptime");
    }else if(a.getType()==4) {
     output = "";
-    int[] days = new int[7];
-    days = a.getWeekdays();
+    int[] days = a.getWeekdays();
     if(days[0]==1)
      output = "S";
     // The empty check stops a leading comma. Sunday plus Monday gives "S,M", and Monday alone
@@ -1603,8 +1599,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
      }
     }
    } if(a.getType()==4) { //Custom type Alarm
-    int[] days = new int[7];
-    days=a.getWeekdays();
+    int[] days = a.getWeekdays();
     CustomSetDlg d = new CustomSetDlg(initMusicDir);
     d.textTitle.Text = a.getTitle();
     d.textHour.Text = "" + a.getHour();

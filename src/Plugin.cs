@@ -26,7 +26,6 @@ namespace AlarmPanel
 			try
 			{
 				Assembly myAssembly = Assembly.GetExecutingAssembly();
-				String[] arrResources = myAssembly.GetManifestResourceNames();
 				Stream img = myAssembly.GetManifestResourceStream( "alarmclock.ico" );
 				sbIco = new System.Drawing.Icon(img,new System.Drawing.Size(16,16));
 				img.Close();
