@@ -38,7 +38,7 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
 
  private AlarmArray alarms;
  private int activecount, panelid;
- private tagPOINT deletepoint;
+ private tagPOINT menupoint;
 
  [DllImport("user32.dll")]
  private extern static int SetParent(int hwndChild, int hwndNewParent);
@@ -188,73 +188,73 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
    panelSettings.AddChild("initMusicDir").AddAttribute("value", initMusicDir);
    panelSettings.AddChild("numalarms").AddAttribute("value", alarms.GetCount().ToString());
    int num;
-   IXmlBuilder alarmones;
+   IXmlBuilder alarmnode;
    Alarm curr;
    for(int n=0; n<alarms.GetCount(); n++) {
     // The loop walks list rows in display order and looks each alarm up by the id stored in the
     // row, so saved order follows the list rather than the array.
     num = m_alarmoutput.GetRow(n).GetUserData(0);
     curr = alarms.GetAlarmByID(num);
-    alarmones = panelSettings.AddChild("alarm" + n);
-    alarmones.AddAttribute("id", curr.getId().ToString());
-    alarmones.AddAttribute("type", curr.getType().ToString());
-    alarmones.AddAttribute("title", curr.getTitle());
+    alarmnode = panelSettings.AddChild("alarm" + n);
+    alarmnode.AddAttribute("id", curr.getId().ToString());
+    alarmnode.AddAttribute("type", curr.getType().ToString());
+    alarmnode.AddAttribute("title", curr.getTitle());
     // The attributes written for each type match those InitializeSettings reads back for that
     // type.
     if((curr.getType()==1) || (curr.getType()==2)) {
-     alarmones.AddAttribute("hour", curr.getHour().ToString());
-     alarmones.AddAttribute("min", curr.getMin().ToString());
+     alarmnode.AddAttribute("hour", curr.getHour().ToString());
+     alarmnode.AddAttribute("min", curr.getMin().ToString());
      if(curr.getType()==2)
-      alarmones.AddAttribute("sec", curr.getSec().ToString());
+      alarmnode.AddAttribute("sec", curr.getSec().ToString());
     } else if(curr.getType()==3) {
-     alarmones.AddAttribute("days", curr.getDays().ToString());
-     alarmones.AddAttribute("hour", curr.getHour().ToString());
-     alarmones.AddAttribute("min", curr.getMin().ToString());
+     alarmnode.AddAttribute("days", curr.getDays().ToString());
+     alarmnode.AddAttribute("hour", curr.getHour().ToString());
+     alarmnode.AddAttribute("min", curr.getMin().ToString());
     } else if(curr.getType()==4) {
-     alarmones.AddAttribute("hour", curr.getHour().ToString());
-     alarmones.AddAttribute("min", curr.getMin().ToString());
+     alarmnode.AddAttribute("hour", curr.getHour().ToString());
+     alarmnode.AddAttribute("min", curr.getMin().ToString());
      int[] weekdays = curr.getWeekdays();
      for(int x=0;x<7;x++)
-      alarmones.AddAttribute("weekdays" + x, weekdays[x].ToString());
+      alarmnode.AddAttribute("weekdays" + x, weekdays[x].ToString());
     } else if(curr.getType()==5) {
-      alarmones.AddAttribute("month", curr.getMonth().ToString());
-      alarmones.AddAttribute("dayofmonth", curr.getDayofmonth().ToString());
-      alarmones.AddAttribute("hour", curr.getHour().ToString());
-      alarmones.AddAttribute("min", curr.getMin().ToString());
-      alarmones.AddAttribute("year", curr.getYear().ToString());
+      alarmnode.AddAttribute("month", curr.getMonth().ToString());
+      alarmnode.AddAttribute("dayofmonth", curr.getDayofmonth().ToString());
+      alarmnode.AddAttribute("hour", curr.getHour().ToString());
+      alarmnode.AddAttribute("min", curr.getMin().ToString());
+      alarmnode.AddAttribute("year", curr.getYear().ToString());
     }
 
     if(curr.isEnabled())
      val = 1; //save as on
     else
      val = 0; //save as off
-    alarmones.AddAttribute("enabled", val.ToString());
+    alarmnode.AddAttribute("enabled", val.ToString());
 
     // alertText, songPath and taskPath are written only when their action is on. The loader reads
     // them only in that case too.
     if(curr.isShowAlert()) {
      val = 1; //save as on
-     alarmones.AddAttribute("showalert", val.ToString());
-     alarmones.AddAttribute("alertText", curr.getAlertText());
+     alarmnode.AddAttribute("showalert", val.ToString());
+     alarmnode.AddAttribute("alertText", curr.getAlertText());
     }else {
      val = 0; //save as off
-     alarmones.AddAttribute("showalert", val.ToString());
+     alarmnode.AddAttribute("showalert", val.ToString());
     }
     if(curr.isPlaySong()) {
      val = 1; //save as on
-     alarmones.AddAttribute("playsong", val.ToString());
-     alarmones.AddAttribute("songPath", curr.getSongPath());
+     alarmnode.AddAttribute("playsong", val.ToString());
+     alarmnode.AddAttribute("songPath", curr.getSongPath());
     }else {
      val = 0; //save as off
-     alarmones.AddAttribute("playsong", val.ToString());
+     alarmnode.AddAttribute("playsong", val.ToString());
     }
     if(curr.isRunTask()) {
      val = 1; //save as on
-     alarmones.AddAttribute("runtask", val.ToString());
-     alarmones.AddAttribute("taskPath",curr.getTaskPath());
+     alarmnode.AddAttribute("runtask", val.ToString());
+     alarmnode.AddAttribute("taskPath",curr.getTaskPath());
     }else {
      val = 0; //save as off
-     alarmones.AddAttribute("runtask", val.ToString());
+     alarmnode.AddAttribute("runtask", val.ToString());
     }
    }
   }
@@ -440,80 +440,80 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
  #endregion
 
  #region private details2 methods
-  private void setTextAlarmDetails(Alarm alias) {
-   if(alias.getType()==1)
+  private void setTextAlarmDetails(Alarm a) {
+   if(a.getType()==1)
     details2.Set("Type: Daily Alarm");
-   else if(alias.getType()==2)
+   else if(a.getType()==2)
     details2.Set("Type: Timer Alarm");
-   else if(alias.getType()==3)
+   else if(a.getType()==3)
     details2.Set("Type: Uptime Alarm");
-   else if(alias.getType()==4)
+   else if(a.getType()==4)
     details2.Set("Type: Custom Daily Alarm");
-   else if(alias.getType()==5)
+   else if(a.getType()==5)
     details2.Set("Type: One Time Only Alarm");
 
-   if(alias.isShowAlert() && alias.isPlaySong() && alias.isRunTask()) {
+   if(a.isShowAlert() && a.isPlaySong() && a.isRunTask()) {
     details2.Append("\n");
     details2.Append("Actions: Alert Window, Plays Sound, Runs Task");
-   } else if(alias.isShowAlert() && alias.isPlaySong()) {
+   } else if(a.isShowAlert() && a.isPlaySong()) {
     details2.Append("\n");
     details2.Append("Actions: Alert Window, Plays Sound");
-   } else if(alias.isShowAlert() && alias.isRunTask()) {
+   } else if(a.isShowAlert() && a.isRunTask()) {
     details2.Append("\n");
     details2.Append("Actions: Alert Window, Runs Task");
-   } else if(alias.isPlaySong() && alias.isRunTask()) {
+   } else if(a.isPlaySong() && a.isRunTask()) {
     details2.Append("\n");
     details2.Append("Actions: Plays Sound, Runs Task");
-   } else if(alias.isShowAlert()) {
+   } else if(a.isShowAlert()) {
     details2.Append("\n");
     details2.Append("Actions: Alert Window");
-   } else if(alias.isPlaySong()) {
+   } else if(a.isPlaySong()) {
     details2.Append("\n");
     details2.Append("Actions: Plays Sound");
-   } else if(alias.isRunTask()) {
+   } else if(a.isRunTask()) {
     details2.Append("\n");
     details2.Append("Actions: Runs Task");
    }
 
-   if(alias.isShowAlert() && alias.getAlertText() != null) {
+   if(a.isShowAlert() && a.getAlertText() != null) {
     details2.Append("\n");
-    details2.Append("Alert Text: " + alias.getAlertText());
+    details2.Append("Alert Text: " + a.getAlertText());
    }
-   if(alias.isPlaySong() && alias.getSongPath() != null) {
+   if(a.isPlaySong() && a.getSongPath() != null) {
       details2.Append("\n");
       // Only the file name after the last backslash is shown. With no backslash, LastIndexOf
       // returns -1 and the whole path is kept.
-      int pos = alias.getSongPath().LastIndexOf('\\');
-      string output = alias.getSongPath().Substring(pos + 1);
+      int pos = a.getSongPath().LastIndexOf('\\');
+      string output = a.getSongPath().Substring(pos + 1);
       details2.Append("Sound: " +  output);
    }
-   if(alias.isRunTask() && alias.getTaskPath() != null) {
+   if(a.isRunTask() && a.getTaskPath() != null) {
       details2.Append("\n");
-      int pos = alias.getTaskPath().LastIndexOf('\\');
-      string output = alias.getTaskPath().Substring(pos + 1);
+      int pos = a.getTaskPath().LastIndexOf('\\');
+      string output = a.getTaskPath().Substring(pos + 1);
       details2.Append("Task: " +  output);
    }
 
-   if(alias.getType()==2 && alias.isEnabled()) {
+   if(a.getType()==2 && a.isEnabled()) {
     details2.Append("\n");
-    String output = "" + alias.getCountHours() + ":";
-    int temp = alias.getCountMinutes();
+    String output = "" + a.getCountHours() + ":";
+    int temp = a.getCountMinutes();
     // Minutes and seconds are zero-padded but hours are not, e.g. 1 h 5 m 3 s shows as "1:05:03".
     if(temp < 10) output = output + "0" + temp + ":";
     else output = output + temp + ":";
 
-    temp = alias.getCountSeconds();
+    temp = a.getCountSeconds();
     if(temp < 10) output = output + "0" + temp;
     else output = output + temp;
     details2.Append("Remaining time: " + output);
    }
-   else if(alias.getType()==3 && alias.isEnabled()) {
+   else if(a.getType()==3 && a.isEnabled()) {
     details2.Append("\n");
     details2.Append("Current Uptime: " + getCurrentUptime());
    }
   }
 
-  private void setHTMLAlarmDetails(Alarm alias) {
+  private void setHTMLAlarmDetails(Alarm a) {
    String head2;
    if(rtlEnabled)
     head2 = "<html><body dir=\"rtl\"><h5>";
@@ -521,58 +521,58 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
     head2 = "<html><body><h5>";
    String close = "</h5></body></html>";
    String body = "";
-   if(alias.getType()==1)
+   if(a.getType()==1)
     body = "Type: Daily Alarm<br />";
-   else if(alias.getType()==2)
+   else if(a.getType()==2)
     body = "Type: Timer Alarm<br />";
-   else if(alias.getType()==3)
+   else if(a.getType()==3)
     body = "Type: Uptime Alarm<br />";
-   else if(alias.getType()==4)
+   else if(a.getType()==4)
     body = "Type: Custom Daily Alarm<br />";
-   else if(alias.getType()==5)
+   else if(a.getType()==5)
     body = "Type: One Time Only Alarm<br />";
 
-   if(alias.isShowAlert() && alias.isPlaySong() && alias.isRunTask()) {
+   if(a.isShowAlert() && a.isPlaySong() && a.isRunTask()) {
     body = body + "Actions: Alert Window, Plays Sound, Runs Task<br />";
-   } else if(alias.isShowAlert() && alias.isPlaySong()) {
+   } else if(a.isShowAlert() && a.isPlaySong()) {
     body = body + "Actions: Alert Window, Plays Sound<br />";
-   } else if(alias.isShowAlert() && alias.isRunTask()) {
+   } else if(a.isShowAlert() && a.isRunTask()) {
     body = body + "Actions: Alert Window, Runs Task<br />";
-   } else if(alias.isPlaySong() && alias.isRunTask()) {
+   } else if(a.isPlaySong() && a.isRunTask()) {
     body = body + "Actions: Plays Sound, Runs Task<br />";
-   } else if(alias.isShowAlert()) {
+   } else if(a.isShowAlert()) {
     body = body + "Actions: Alert Window<br />";
-   } else if(alias.isPlaySong()) {
+   } else if(a.isPlaySong()) {
     body = body + "Actions: Plays Sound<br />";
-   } else if(alias.isRunTask()) {
+   } else if(a.isRunTask()) {
     body = body + "Actions: Runs Task<br />";
    }
 
-   if(alias.isShowAlert() && alias.getAlertText() != null) {
-    body = body + "Alert Text: " + alias.getAlertText() + "<br />";
+   if(a.isShowAlert() && a.getAlertText() != null) {
+    body = body + "Alert Text: " + a.getAlertText() + "<br />";
    }
-   if(alias.isPlaySong() && alias.getSongPath() != null) {
-      int pos = alias.getSongPath().LastIndexOf('\\');
-      string output = alias.getSongPath().Substring(pos + 1);
+   if(a.isPlaySong() && a.getSongPath() != null) {
+      int pos = a.getSongPath().LastIndexOf('\\');
+      string output = a.getSongPath().Substring(pos + 1);
       body = body + "Sound: " + output + "<br />";
    }
-   if(alias.isRunTask() && alias.getTaskPath() != null) {
-      int pos = alias.getTaskPath().LastIndexOf('\\');
-      string output = alias.getTaskPath().Substring(pos + 1);
+   if(a.isRunTask() && a.getTaskPath() != null) {
+      int pos = a.getTaskPath().LastIndexOf('\\');
+      string output = a.getTaskPath().Substring(pos + 1);
       body = body + "Task: " + output + "<br />";
    }
-   if(alias.getType()==2 && alias.isEnabled()) {
-    String output = "" + alias.getCountHours() + ":";
-    int temp = alias.getCountMinutes();
+   if(a.getType()==2 && a.isEnabled()) {
+    String output = "" + a.getCountHours() + ":";
+    int temp = a.getCountMinutes();
     if(temp < 10) output = output + "0" + temp + ":";
     else output = output + temp + ":";
 
-    temp = alias.getCountSeconds();
+    temp = a.getCountSeconds();
     if(temp < 10) output = output + "0" + temp;
     else output = output + temp;
     body = body + "Remaining time: " + output + "<br />";
    }
-   else if(alias.getType()==3 && alias.isEnabled()) {
+   else if(a.getType()==3 && a.isEnabled()) {
     body = body + "Current Uptime: " + getCurrentUptime() + "<br />";
    }
    hdetails2.Set(head2 + body + close);
@@ -703,13 +703,13 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
  System.IntPtr IPanelContextMenu.GetContextMenu(tagPOINT pt) {
   System.IntPtr hMenu = System.IntPtr.Zero;
   try {
-    bool deldaily=true, delcustom=true, deltimer=true, deluptime=true, delontime=true;
-    bool delplayingalarm=false, delselectedalarm=false;
-    bool delallplaying=false, delallselected=false;
+    bool showdaily=true, showcustom=true, showtimer=true, showuptime=true, showonetime=true;
+    bool showdelete=false, showedit=false;
+    bool showclearall=false, showcleardisabled=false;
     int pos = 0;
     // The point is kept so that Edit or Delete, chosen later, can find the row under the original
     // click.
-    deletepoint = pt;
+    menupoint = pt;
 
     tagRECT rectCounter = m_counter.GetControlRect();
     IControlFactory f = m_sidebar.GetControlFactory();
@@ -718,37 +718,37 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
     // A click within the counter strip offers the whole-list commands rather than the per-row
     // ones.
     if(alarms.GetCount() != 0 && pt.y <= rectCounter.bottom) {
-      delallplaying = true;
-      delallselected = true;
+      showclearall = true;
+      showcleardisabled = true;
     } else if(alarms.GetCount() != 0) {
       // Only a click no more than 13 pixels below the last row's bottom edge counts as a click on
       // a row, so that case offers Edit and Delete.
       if(pt.y <= (m_alarmoutput.GetRowRect(m_alarmoutput.GetRow(alarms.GetCount() - 1)).bottom + 13)) {
-        delplayingalarm = true;
-        delselectedalarm = true;
+        showdelete = true;
+        showedit = true;
       }
     }
 
-    if(delallplaying)
+    if(showclearall)
       f.InsertMenuItem((int)hMenu, pos++, "Clear List", 101);
-    if(delallselected)
+    if(showcleardisabled)
       f.InsertMenuItem((int)hMenu, pos++, "Clear Disabled", 102);
-    if(delselectedalarm)
+    if(showedit)
       f.InsertMenuItem((int)hMenu, pos++, "Edit", 121);
-    if(delplayingalarm)
+    if(showdelete)
       f.InsertMenuItem((int)hMenu, pos++, "Delete", 120);
-    if(delallplaying || delselectedalarm || delplayingalarm)
+    if(showclearall || showedit || showdelete)
       f.InsertMenuSeparator((int)hMenu, pos++);
 
-    if(deldaily)
+    if(showdaily)
       f.InsertMenuItem((int)hMenu, pos++, "Daily Alarm", 111);
-    if(deltimer)
+    if(showtimer)
       f.InsertMenuItem((int)hMenu, pos++, "Timer Alarm", 112);
-    if(deluptime)
+    if(showuptime)
       f.InsertMenuItem((int)hMenu, pos++, "Uptime Alarm", 113);
-    if(delcustom)
+    if(showcustom)
       f.InsertMenuItem((int)hMenu, pos++, "Custom Daily Alarm", 114);
-    if(delontime)
+    if(showonetime)
       f.InsertMenuItem((int)hMenu, pos++, "One Time Only Alarm", 115);
     f.InsertMenuSeparator((int)hMenu, pos++);
   }
@@ -830,15 +830,15 @@ public class Panel : System.Windows.Forms.UserControl, IPanel, IPanelWindow, IPa
    ShowOneTimeSetDlg();
   else if(id == 120) {
    tagRECT rctemp = m_counter.GetControlRect();
-   // deletepoint is in panel coordinates, but the list sits below the counter. Subtracting the
+   // menupoint is in panel coordinates, but the list sits below the counter. Subtracting the
    // counter height gives list coordinates: a click at y=50 under a counter 20 tall becomes y=30
    // in the list.
-   deletepoint.y = deletepoint.y - (rctemp.bottom - rctemp.top);
-   DeleteAlarm(m_alarmoutput.GetRowFromPoint(deletepoint));
+   menupoint.y = menupoint.y - (rctemp.bottom - rctemp.top);
+   DeleteAlarm(m_alarmoutput.GetRowFromPoint(menupoint));
   }else if(id == 121) {
    tagRECT rctemp = m_counter.GetControlRect();
-   deletepoint.y = deletepoint.y - (rctemp.bottom - rctemp.top);
-   EditAlarm(m_alarmoutput.GetRowFromPoint(deletepoint));
+   menupoint.y = menupoint.y - (rctemp.bottom - rctemp.top);
+   EditAlarm(m_alarmoutput.GetRowFromPoint(menupoint));
   }
  }
  catch(Exception ex) { MessageBox.Show("OnPrivateCommand function\n" + ex); }
